@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class NumLabel : MonoBehaviour
+{
+	public int Num;
+}

@@ -1,0 +1,7 @@
+namespace OniView
+{
+	public class ViewManager : SingletonMonoBehaviour<ViewManager>
+	{
+		public ViewContainer Root;
+	}
+}
