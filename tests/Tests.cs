@@ -32,10 +32,11 @@ public class Tests : IDisposable
 	static string Send(string view, string message) => Views($"send {view}(Clone) {message}");
 	static string Play() => Send("TopMenu", "OnGameStartClicked") + Views("wait 1");
 
-	static void SwipeOnBom(float dx = 0)
+	/// A swipe over a Bom not yet slashed.
+	static string SwipeOnBom(float dx = 0)
 	{
 		Vector3 p = Engine.objects.FirstOrDefault(g => g.name == "Bom(Clone)" && g.GetComponent<Collider2D>().enabled)?.transform.localPosition ?? new Vector3(-99, 0, 0);
-		Host.Run($"swipe {p.x - dx} {p.y} {p.x + dx} {p.y}");
+		return $"swipe {p.x - dx} {p.y} {p.x + dx} {p.y}";
 	}
 
 	[Fact]
@@ -141,7 +142,7 @@ public class Tests : IDisposable
 	public void SwipeOverABomScoresAndTheClockEndsTheGame()
 	{
 		Play();
-		SwipeOnBom(20);
+		Views(SwipeOnBom(20));
 		Assert.Equal(100, Game.Score);
 		Assert.EndsWith("boms at ", Host.Run("wait 0.5"));
 		Assert.Equal("views: ResultMenu(Clone) Score=100 Stage=1", Views("wait 60"));
@@ -152,12 +153,13 @@ public class Tests : IDisposable
 	{
 		Play();
 		string paused = Host.Run("send GameMenu(Clone) OnGamePaused");
-		SwipeOnBom();
+		Views(SwipeOnBom());
 		Assert.Equal(paused, Host.Run("wait 2"));
 		Send("PauseMenu", "OnResumeGame");
 		Views("wait 3");
-		SwipeOnBom();
-		Views("swipe 0 0 0 0");
+		string swipe = SwipeOnBom();
+		Views(swipe);
+		Views(swipe);
 		Assert.Equal(100, Game.Score);
 	}
 
@@ -179,7 +181,7 @@ public class Tests : IDisposable
 					Send(menu, "OnResumeGame");
 					Send(menu, "OnOKClicked");
 				}
-				SwipeOnBom();
+				Views(SwipeOnBom());
 				Assert.Equal(Game.Score / 1000, Game.StageIndex);
 			}
 			Views("send Main BackPressEvent");
