@@ -115,7 +115,7 @@ public static class Host
 		Engine.Frame();
 		Input.keyUp = KeyCode.None;
 		// The shown views under the root, top last, with their number labels; the sound volume; where each Bom is.
-		var views = ViewManager.Instance.Root.childen.Where(v => v.gameObject.activeSelf).Select(v => v.gameObject.name + string.Concat(Engine.objects
+		var views = ViewManager.Instance.Root.children.Where(v => v.gameObject.activeSelf).Select(v => v.gameObject.name + string.Concat(Engine.objects
 			.Where(g => g.transform.parent == v.transform && g.activeSelf && g.GetComponent<NumLabel>() != null).Select(g => " " + g.name + "=" + g.GetComponent<NumLabel>().Num)));
 		var boms = Engine.objects.Where(g => g.GetComponent<Bom>() != null && g.activeInHierarchy).Select(g => g.transform.localPosition.x + "," + g.transform.localPosition.y);
 		return "views: " + string.Join(" | ", views) + "; volume " + AudioListener.volume + "; boms at " + string.Join(" ", boms);

@@ -72,7 +72,7 @@ public class Main : SingletonMonoBehaviour<Main>
 		// assumed to have at least one child.
 		if(Input.GetKeyUp (KeyCode.Escape))
 		{
-			ViewContainer con = ViewManager.Instance.Root.childen[ViewManager.Instance.Root.childen.Count-1];
+			ViewContainer con = ViewManager.Instance.Root.children[ViewManager.Instance.Root.children.Count-1];
 			if(con != null)
 			{
 				con.SendMessage("OnBackButtonPress");

@@ -8,19 +8,19 @@ namespace OniView
 	/// </summary>
 	public class ViewContainer : MonoBehaviour
 	{
-		public List<ViewContainer> childen { get; } = new List<ViewContainer>();
+		public List<ViewContainer> children { get; } = new List<ViewContainer>();
 
 		public T AddChild<T>(T prefab) where T : ViewContainer
 		{
 			T child = Instantiate(prefab);
 			child.transform.parent = transform;
-			childen.Add(child);
+			children.Add(child);
 			return child;
 		}
 
 		public void Remove()
 		{
-			transform.parent.GetComponent<ViewContainer>().childen.Remove(this);
+			transform.parent.GetComponent<ViewContainer>().children.Remove(this);
 			Destroy(gameObject);
 		}
 

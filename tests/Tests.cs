@@ -51,7 +51,7 @@ public class Tests : IDisposable
 	{
 		Assert.Equal("views: GameMenu(Clone) Score=0 Time=60", Send("TopMenu", "OnGameStartClicked"));
 		Views("wait 1");
-		Assert.Single(OniView.ViewManager.Instance.Root.childen);
+		Assert.Single(OniView.ViewManager.Instance.Root.children);
 		Assert.Equal(1, Logged("StartRecording"));
 	}
 
