@@ -89,7 +89,7 @@ public class Main : SingletonMonoBehaviour<Main>
 	{
 		HideIconAd ();
 		StartCoroutine (MenuRemove ());
-		game = (BonSaiGame)Instantiate(GamePrefab);
+		game = Instantiate(GamePrefab);
 		gameMenu = ViewManager.Instance.Root.AddChild<GameMenu>(GameMenuPrefab);
 		
 		gameMenu.OnGamePausedHandler = PauseMenuStart;
